@@ -687,5 +687,147 @@ namespace ZalleDor {
         private void configureToolStripMenuItem_Click(object sender, EventArgs e) {
             MainWorker.telnetWorker.ShowDXSpottingForm();
         }
+
+        internal string[] LookupSectionAbbreviation = new string[64], LookupSectionName = new string[64];
+        internal bool TrackOperatingTime = true, PostContestMode, TCPEntryVerified = true;
+        internal int TCPSecondsElapsedForVerification;
+        internal string LastEnteredCall = "";
+
+        public Form1() {
+            InitializeComponent();
+        }
+
+        private void Form1_Load(object sender, EventArgs e) {
+            MainWorker.LoadSettings();
+            PostContestMode = MainWorker.Setting("PostContestMode") == "true";
+            QSOList.Load();
+            PopulaterMasterSectionList();
+            AssignLabelsAndEventsOnLoad();
+            SetToolTips();
+            PopulateExchangeLabels();
+            AssignColors();
+            ColorSectionsWorkedOnLoad();
+            txtEntryBand.Text = Variables.currentBand;
+            txtEntryMode.Text = Variables.currentMode;
+            MainWorker.ListCallsInMainList(this, listView1, -1);
+            UpdateScoreLabels();
+            WatchList.OpenWatchListFile();
+            if (RigInterface.Address.Length > 0)
+                RigInterface.Start();
+            MainWorker.telnetWorker.Start(this);
+            if (NetworkLogging.ServerAddress.Length > 0)
+                NBaC.Start(this, NetworkLogging.ServerAddress);
+        }
+
+        private void btnLogContact_Click(object sender, EventArgs e) {
+            if (!PreLogCheck())
+                return;
+            DateTime utc = DateTime.UtcNow;
+            VariablesQSO q = new VariablesQSO {
+                fldCall = txtEntryCall.Text,
+                fldDateStr = PostContestMode ? txtEntryDate.Text : utc.ToString("yyyy-MM-dd"),
+                fldTimeOnStr = PostContestMode ? txtEntryTimeOn.Text : utc.ToString("HH:mm"),
+                fldBand = txtEntryBand.Text, fldMode = txtEntryMode.Text,
+                fldFrequency = RigInterface.PollingRig ? RigInterface.strFrequency : txtEntryFrequency.Text,
+                fldSerialNoSent = MainWorker.DetermineSerialNumberSent(true), fldSerialNoR = txtEntrySerialNoR.Text,
+                fldNameR = txtEntryNameR.Text, fldSPCNum = txtEntrySpcNum.Text, fldCountryWorked = txtEntryCountryWorked.Text,
+                fldPrefix = txtEntryPrefix.Text, fldComputerName = System.Net.Dns.GetHostName()
+            };
+            // Under TCP networking the contact is added when the server sends it back.
+            if (NetworkLogging.TCPNetworkLogging) {
+                LastEnteredCall = q.fldCall;
+                TCPEntryVerified = false;
+                TCPSecondsElapsedForVerification = 0;
+                NBaC.Send(q.ToLine());
+            }
+            else {
+                AddContact(q);
+                MainWorker.ListCallsInMainList(this, listView1, -1);
+            }
+            ClearLocalAllEntryTextBoxes();
+            txtEntryCall.Focus();
+        }
+
+        private void AddContact(VariablesQSO q) {
+            QSOList.Add(q);
+            ColorSectionsWorkedSingle(q.fldSPCNum);
+            UpdateScoreLabels();
+        }
+
+        internal void ContactFromServer(string line) {
+            VariablesQSO q = VariablesQSO.FromLine(line);
+            AddContact(q);
+            MainWorker.NeedToList = true;
+            if (q.fldCall == LastEnteredCall)
+                TCPEntryVerified = true;
+        }
+
+        // File-share networking: another PC wrote the shared log file.
+        private void fileTimer_Tick(object sender, EventArgs e) {
+            if (!QSOList.ChangedOnDisk())
+                return;
+            QSOList.Load();
+            MainWorker.ListCallsInMainList(this, listView1, -1);
+            ColorSectionsWorkedOnLoad();
+            UpdateScoreLabels();
+        }
+
+        // The count of logged contacts with this call on the band in the band box.
+        private int DupeCheckForm1TabFromCall() {
+            int count = 0;
+            foreach (VariablesQSO q in QSOList.QSOlist)
+                if (q.fldCall == txtEntryCall.Text && q.fldBand == txtEntryBand.Text)
+                    count++;
+            lblPossibleDuplicates.Text = count > 0 ? "Dupe: worked " + count + " time(s) on " + txtEntryBand.Text + " m" : "";
+            if (count > 0)
+                lblDialogue.Text = txtEntryCall.Text + " is a dupe on " + txtEntryBand.Text + " m.";
+            return count;
+        }
+
+        private void FillFieldsWhenTabbingFromCallField() {
+            // The prefix runs to the last digit of the leading letters and digits: VE3ABC gives VE3.
+            txtEntryPrefix.Text = System.Text.RegularExpressions.Regex.Match(txtEntryCall.Text.Split('/')[0], "^[A-Z0-9]*[0-9]").Value;
+            txtEntryCountryWorked.Text = "";
+            string[,] countries = { { "^V[AEOY]", "Canada" }, { "^(A[A-L]|[KNW])", "USA" }, { "^(XE|XF)", "Mexico" } };
+            for (int i = 0; i < countries.GetLength(0); i++)
+                if (System.Text.RegularExpressions.Regex.IsMatch(txtEntryCall.Text, countries[i, 0]))
+                    txtEntryCountryWorked.Text = countries[i, 1];
+        }
+
+        private void ClearLocalAllEntryTextBoxes() {
+            foreach (TextBox t in new[] { txtEntryCall, txtEntrySerialNoR, txtEntryNameR, txtEntrySpcNum, txtEntryCountryWorked, txtEntryPrefix, txtEntryTimeOn, txtEntryClass })
+                t.Clear();
+        }
+
+        // The box that has focus is shown with its colours swapped.
+        private void TextEntryGenericEnterEvent(object sender, EventArgs e) {
+            SwapColors((TextBox)sender);
+        }
+
+        private void TextEntryGenericLeaveEvent(object sender, EventArgs e) {
+            SwapColors((TextBox)sender);
+        }
+
+        private static void SwapColors(TextBox box) {
+            Color back = box.BackColor;
+            box.BackColor = box.ForeColor;
+            box.ForeColor = back;
+        }
+
+        private void DisplaySpotOnMouseHover(string section) {
+            VariablesWatchListRecords spot;
+            if (MainWorker.telnetWorker.SectionSpots.TryGetValue(section, out spot))
+                lblDialogue.Text = LookupFullSectionName(section) + " spotted: " + spot.Call + " on " + spot.Description;
+        }
+
+        private void TuneToLastSpotAfterLblSectionClick(string section) {
+            VariablesWatchListRecords spot;
+            if (RigInterface.PollingRig && MainWorker.telnetWorker.SectionSpots.TryGetValue(section, out spot))
+                RigInterface.ChangeFrequency(double.Parse(spot.Description), true, false);
+        }
+
+        private void CompletedBandMapClicking() {
+            DupeCheckForm1TabFromCall();
+        }
     }
 }
