@@ -107,6 +107,7 @@ namespace ZalleDor {
             radioButtonLast20.Enter += radioButtonLast20_Enter;
             radioButtonAl = Add(new RadioButton(), "radioButtonAl", "All", 415, 202, 50);
             radioButtonAl.Enter += radioButtonAl_Enter;
+            radioButtonAl.CheckedChanged += checkBox1_CheckedChanged;
             chkAnyPortionOfCall = Add(new CheckBox(), "chkAnyPortionOfCall", "Any portion of call", 475, 202, 140);
             chkAnyPortionOfCall.Enter += chkAnyPortionOfCall_Enter;
 

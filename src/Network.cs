@@ -30,20 +30,22 @@ namespace ZalleDor {
             NetworkLogging.TCPNetworkLogging = true;
             new Thread(() => {
                 while (true) {
+                    TcpClient connection = null;
                     try {
-                        client = NetworkLogging.Connect(address);
-                        writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
-                        StreamReader reader = new StreamReader(client.GetStream());
+                        client = connection = NetworkLogging.Connect(address);
+                        writer = new StreamWriter(connection.GetStream()) { AutoFlush = true };
+                        StreamReader reader = new StreamReader(connection.GetStream());
                         string line;
                         while ((line = reader.ReadLine()) != null) {
                             string contact = line;
                             form.BeginInvoke((Action)(() => form.ContactFromServer(contact)));
                         }
-                        client.Close();
+                        connection.Close();
                     }
                     catch {
                     }
-                    client = null;
+                    if (client == connection)
+                        client = null;
                     Thread.Sleep(2000);
                 }
             }) { IsBackground = true }.Start();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -30,8 +31,58 @@ namespace ZalleDor.Tests {
             return form;
         }
 
-        public static void Invoke(Form1 form, string handler) {
-            typeof(Form1).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+        // Runs one of Form1's private event handlers, as its control would.
+        public static void Invoke(Form1 form, string handler, object sender = null) {
+            typeof(Form1).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new[] { sender ?? form, EventArgs.Empty });
+        }
+
+        // Types a contact into the entry boxes.
+        public static void Type(Form1 form, string call, string serial, string name, string state) {
+            form.txtEntryCall.Text = call;
+            form.txtEntrySerialNoR.Text = serial;
+            form.txtEntryNameR.Text = name;
+            form.txtEntrySpcNum.Text = state;
+        }
+
+        // While it lives, closes every modal dialog (message boxes) that opens, counting them.
+        public class DialogCloser : IDisposable {
+            public int Closed;
+            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+
+            public DialogCloser() {
+                timer.Tick += (s, e) => {
+                    foreach (Form f in new System.Collections.Generic.List<Form>(Application.OpenForms.Cast<Form>()))
+                        if (f.Modal) {
+                            Closed++;
+                            f.Close();
+                        }
+                };
+            }
+
+            public void Dispose() {
+                timer.Dispose();
+            }
+        }
+
+        // A dummy rig on 127.0.0.1 in rigctld's protocol, polled by RigInterface from the first test that needs it on.
+        static int rigHz = 14285000;
+        static readonly Lazy<bool> rig = new Lazy<bool>(() => {
+            RigInterface.Address = Peer((r, w) => {
+                for (string l; (l = r.ReadLine()) != null; )
+                    if (l == "f")
+                        w.WriteLine(rigHz);
+                    else {
+                        rigHz = int.Parse(l.Substring(2));
+                        w.WriteLine("RPRT 0");
+                    }
+            });
+            RigInterface.Start();
+            Pump(() => RigInterface.PollingRig);
+            return true;
+        });
+
+        public static int RigHz() {
+            return rig.Value ? rigHz : 0;
         }
 
         public static void Pump(Func<bool> until) {
