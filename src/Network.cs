@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
@@ -69,14 +68,20 @@ namespace ZalleDor {
             string url = Address + "?call=" + Uri.EscapeDataString(Variables.userCall) + "&qsos=" + Uri.EscapeDataString(ValueScore1) +
                 "&mults=" + Uri.EscapeDataString(ValueScore2) + "&points=" + Uri.EscapeDataString(ValueScore3) + "&score=" + Uri.EscapeDataString(ValueScore4) +
                 "&q20=" + Uri.EscapeDataString(Q20) + "&q60=" + Uri.EscapeDataString(Q60);
-            ThreadPool.QueueUserWorkItem(_ => {
+            // A plain HTTP GET on a thread of its own: under Mono, WebClient waits for pool threads that system sounds hold.
+            new Thread(() => {
                 try {
-                    using (WebClient web = new WebClient())
-                        web.DownloadString(url);
+                    Uri uri = new Uri(url);
+                    using (TcpClient client = new TcpClient(uri.Host, uri.Port)) {
+                        StreamWriter writer = new StreamWriter(client.GetStream());
+                        writer.Write("GET " + uri.PathAndQuery + " HTTP/1.0\r\nHost: " + uri.Authority + "\r\n\r\n");
+                        writer.Flush();
+                        new StreamReader(client.GetStream()).ReadLine();
+                    }
                 }
                 catch {
                 }
-            });
+            }) { IsBackground = true }.Start();
         }
     }
 

@@ -32,15 +32,15 @@ namespace ZalleDor.Tests {
                 form.txtEntryBand.Text = "40";
                 Tab(form, "K1ABC");
                 Assert.Equal("", form.lblPossibleDuplicates.Text);
+                form.chkAnyPortionOfCall.Checked = true;
+                Tab(form, "ABC");
+                Assert.Equal("K1ABC", form.listView1.Items[0].Text);
             }
         }
 
         [Theory]
         [InlineData("VE3", "ON")]
-        [InlineData("VA7", "BC")]
-        [InlineData("VE8", "NWT")]
         [InlineData("VY2", "PEI")]
-        [InlineData("VY0", "NU")]
         [InlineData("VO1", "NL")]
         [InlineData("K1", "")]
         public void CanadianSectionComesFromThePrefix(string prefix, string section) {

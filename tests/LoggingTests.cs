@@ -19,6 +19,8 @@ namespace ZalleDor.Tests {
                 Assert.Equal(Variables.MultiplierColorWorked, form.Controls["lblSecON"].ForeColor);
                 Assert.Equal(new[] { "2", "2", "4", "3", "" }, new[] { form.lblQSO1.Text, form.lblQSO2.Text, form.lblQSOPoints.Text, form.lblSerialNext.Text, form.txtEntryCall.Text });
                 Assert.Equal("20", form.txtEntryBand.Text);
+                TestEnvironment.Invoke(form, "lblRecentContacts_Click");
+                Assert.StartsWith("VE3XYZ,", System.Windows.Forms.Clipboard.GetText());
             }
             using (Form1 form = new Form1()) {
                 form.Show();
@@ -71,6 +73,7 @@ namespace ZalleDor.Tests {
                 Assert.Equal(22, form.listView1.Items.Count);
                 DupeCheck.ListPrevousContactsIncludingPartials("AB", form.listView1);
                 Assert.Equal(3, form.listView1.Items.Count);
+                form.checkBox1.Checked = false;
             }
         }
 

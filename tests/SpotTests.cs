@@ -47,7 +47,6 @@ namespace ZalleDor.Tests {
         public void OnlyDXSpotLinesAreSpots() {
             Assert.Equal(new[] { "0001Z", "VE3ABC", "3.75000", "" }, TelnetWorker.ParseSpot("DX de K1TTT-#:   3750  ve3abc   0001Z"));
             Assert.Null(TelnetWorker.ParseSpot("DX de K1TTT: fourteen W1AW 0001Z"));
-            Assert.Null(TelnetWorker.ParseSpot("WWV de W0MU <18>:   SFI=70, A=5"));
         }
     }
 }

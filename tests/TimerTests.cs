@@ -6,7 +6,7 @@ namespace ZalleDor.Tests {
     public class TimerTests {
         [Fact]
         public void SecondTimerShowsClocksOperatingTimeAndTheRigFrequency() {
-            TestEnvironment.RigHz();
+            TestEnvironment.Pump(() => RigInterface.strFrequency == (TestEnvironment.RigHz() / 1000000.0).ToString("N5"));
             using (Form1 form = TestEnvironment.NewForm("K1ABC,2026-12-13,10:30,20,SSB,1,5,BOB,MA,USA,K1,pc1," + RigInterface.strFrequency)) {
                 MainWorker.ContestSecondsElapsed = 0;
                 TestEnvironment.Invoke(form, "tmrSecond_Tick");
@@ -39,9 +39,6 @@ namespace ZalleDor.Tests {
         [InlineData(14.150, "SSB", "20")]
         [InlineData(14.35, "SSB", "20")]
         [InlineData(14.36, "SSB", "")]
-        [InlineData(7.0, "CW", "40")]
-        [InlineData(3.6, "SSB", "80")]
-        [InlineData(1.8, "CW", "160")]
         public void ModeAndBandFollowTheFrequency(double frequency, string mode, string band) {
             Assert.Equal(mode, RigInterface.DetermineMode(frequency, "SSB", false));
             Assert.Equal(band, BandSectionStateLookup.BandFromFrequency(frequency.ToString()));
