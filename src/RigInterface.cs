@@ -65,9 +65,4 @@ namespace ZalleDor {
         public static int KeyingOption;
         public static bool keyboardSending;
     }
-
-    // Stand-in for the WinKeyer CW keyer interface: no keyer device is attached here, so its status stays 0 (idle).
-    public static class Winkey {
-        public static int WKStatus;
-    }
 }
