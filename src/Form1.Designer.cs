@@ -90,13 +90,13 @@ namespace ZalleDor {
             lblSmallDialogue = AddLabel("lblSmallDialogue", "", 620, 128, 370, 40);
 
             string[] scoreCaptions = { "QSOs", "Mults", "Points", "Score", "Rate 20m", "Rate 60m", "Next #" };
-            Label[] scores = new Label[scoreCaptions.Length];
+            string[] scoreNames = { "lblQSO1", "lblQSO2", "lblQSO3", "lblQSOPoints", "lblQSO20", "lblQSO60", "lblSerialNext" };
+            Label[] scores = new Label[scoreNames.Length];
             for (int i = 0; i < scores.Length; i++) {
                 AddLabel("", scoreCaptions[i], 10 + i * 140, 178, 60);
-                scores[i] = AddLabel("", "0", 70 + i * 140, 178, 70);
+                scores[i] = AddLabel(scoreNames[i], "0", 70 + i * 140, 178, 70);
             }
             lblQSO1 = scores[0]; lblQSO2 = scores[1]; lblQSO3 = scores[2]; lblQSOPoints = scores[3]; lblQSO20 = scores[4]; lblQSO60 = scores[5]; lblSerialNext = scores[6];
-            lblQSO1.Name = "lblQSO1"; lblQSO2.Name = "lblQSO2"; lblQSO3.Name = "lblQSO3"; lblQSOPoints.Name = "lblQSOPoints"; lblQSO20.Name = "lblQSO20"; lblQSO60.Name = "lblQSO60"; lblSerialNext.Name = "lblSerialNext";
 
             lblRecentContacts = AddLabel("lblRecentContacts", "Recent contacts (click: copy last)", 10, 205, 200);
             lblRecentContacts.Click += lblRecentContacts_Click;

@@ -76,9 +76,14 @@ namespace ZalleDor {
     }
 
     public static class InputBox {
+        // An empty fixed dialog of the given client size, centred on its parent.
+        public static Form NewDialog(string title, int width, int height) {
+            return new Form { Text = title, ClientSize = new Size(width, height), FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false };
+        }
+
         // A small modal dialog: the prompt, a text box, OK and Cancel.
         public static DialogResult Display(string title, string prompt, ref string value) {
-            Form dialog = new Form { Text = title, ClientSize = new Size(400, 120), FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false };
+            Form dialog = NewDialog(title, 400, 120);
             TextBox input = new TextBox { Text = value, Bounds = new Rectangle(10, 60, 380, 20) };
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(230, 88, 75, 25) };
             Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(315, 88, 75, 25) };

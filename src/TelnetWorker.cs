@@ -96,7 +96,7 @@ namespace ZalleDor {
 
         // The Configure dialog: cluster address, enabled, keep-alive.
         public void ShowDXSpottingForm() {
-            Form dialog = new Form { Text = "DX Spotting", ClientSize = new Size(300, 120), FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false };
+            Form dialog = InputBox.NewDialog("DX Spotting", 300, 120);
             TextBox address = new TextBox { Text = Address, Bounds = new Rectangle(110, 10, 180, 20) };
             CheckBox enabled = new CheckBox { Text = "Enabled", Checked = Enabled, Bounds = new Rectangle(10, 40, 130, 20) };
             CheckBox keepAlive = new CheckBox { Text = "Keep alive", Checked = KeepAlive, Bounds = new Rectangle(150, 40, 140, 20) };
