@@ -425,7 +425,7 @@ namespace ZalleDor {
                 return false;
 
             // Under TCP networking, logging is refused while the server connection is down.
-            if((NetworkLogging.TCPNetworkLogging) && !NBaC.ClientConnectionStatus()) {
+            if((NetworkLogging.TCPNetworkLogging) && !TCPNetworkClient.ClientConnectionStatus()) {
                 MessageBox.Show("You are networking via TCP, however, you have lost connection to the server.  Please wait until you reestablish TCP connection to the server and try again.\r\n\r\nAlternatively, switch to file share networking.  Click File > Open, navigate to the shared log file and select it.\r\n\r\nFor best results, All PCs on your network should either all be using file share networking or TCP networking.\r\n\r\nPlease try again.", "TCP Server Connection Lost", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
@@ -716,7 +716,7 @@ namespace ZalleDor {
                 RigInterface.Start();
             MainWorker.telnetWorker.Start(this);
             if (NetworkLogging.ServerAddress.Length > 0)
-                NBaC.Start(this, NetworkLogging.ServerAddress);
+                TCPNetworkClient.Start(this, NetworkLogging.ServerAddress);
         }
 
         private void btnLogContact_Click(object sender, EventArgs e) {
@@ -738,7 +738,7 @@ namespace ZalleDor {
                 LastEnteredCall = q.fldCall;
                 TCPEntryVerified = false;
                 TCPSecondsElapsedForVerification = 0;
-                NBaC.Send(q.ToLine());
+                TCPNetworkClient.Send(q.ToLine());
             }
             else {
                 AddContact(q);

@@ -17,7 +17,7 @@ namespace ZalleDor {
     }
 
     // The TCP networking client: sends each contact to the server as one log line; every line the server sends is a contact.
-    public static class NBaC {
+    public static class TCPNetworkClient {
         static TcpClient client;
         static StreamWriter writer;
 

@@ -7,8 +7,8 @@ namespace ZalleDor.Tests {
         public void ALoggedContactIsAddedWhenTheServerSendsItBack() {
             string server = TestEnvironment.Peer((r, w) => { for (string l; (l = r.ReadLine()) != null; ) w.WriteLine(l); });
             using (Form1 form = TestEnvironment.NewForm()) {
-                NBaC.Start(form, server);
-                TestEnvironment.Pump(() => NBaC.ClientConnectionStatus());
+                TCPNetworkClient.Start(form, server);
+                TestEnvironment.Pump(() => TCPNetworkClient.ClientConnectionStatus());
                 TestEnvironment.Type(form, "K1ABC", "5", "BOB", "MA");
                 form.btnLogContact.PerformClick();
                 Assert.False(form.TCPEntryVerified);
@@ -26,8 +26,8 @@ namespace ZalleDor.Tests {
             string server = TestEnvironment.Peer((r, w) => { while (!stop) System.Threading.Thread.Sleep(20); });
             using (Form1 form = TestEnvironment.NewForm())
             using (TestEnvironment.DialogCloser closer = new TestEnvironment.DialogCloser()) {
-                NBaC.Start(form, server);
-                TestEnvironment.Pump(() => NBaC.ClientConnectionStatus());
+                TCPNetworkClient.Start(form, server);
+                TestEnvironment.Pump(() => TCPNetworkClient.ClientConnectionStatus());
                 TestEnvironment.Type(form, "K1ABC", "5", "BOB", "MA");
                 form.btnLogContact.PerformClick();
                 for (int i = 0; i < 4; i++)
@@ -39,7 +39,7 @@ namespace ZalleDor.Tests {
                 Assert.Contains("unexpectedly long time", form.lblDialogue.Text);
 
                 stop = true;
-                TestEnvironment.Pump(() => !NBaC.ClientConnectionStatus());
+                TestEnvironment.Pump(() => !TCPNetworkClient.ClientConnectionStatus());
                 TestEnvironment.Type(form, "K1ABC", "5", "BOB", "MA");
                 form.btnLogContact.PerformClick();
                 Assert.Equal(2, closer.Closed);
