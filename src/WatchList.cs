@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 using System.Windows.Forms;
 
-using ZalleDor;
-using System.Security.Cryptography.X509Certificates;
-
 namespace ZalleDor
 {
     public static class WatchList

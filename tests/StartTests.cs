@@ -1,4 +1,3 @@
-using System.Drawing;
 using Xunit;
 
 namespace ZalleDor.Tests {
