@@ -289,8 +289,7 @@ namespace ZalleDor {
         private void UpdateTimeLabels() {
             int intContacts60 = 0;
             int intContacts20 = 0;
-            // The starting value is overwritten by every TryParse, including a failed one.
-            DateTime LastDTG = Convert.ToDateTime("1900/01/01");
+            DateTime LastDTG;
 
             String ComputerName = System.Net.Dns.GetHostName();
 
@@ -626,8 +625,7 @@ namespace ZalleDor {
                         RigInterface.ChangeFrequency(tmpdblFrequency, true, false);
 
                     // Mode is always reduced to CW or SSB.
-                    string tmpMode = "SSB";
-                    tmpMode = RigInterface.DetermineMode(tmpdblFrequency, tmpMode, false);
+                    string tmpMode = RigInterface.DetermineMode(tmpdblFrequency, "SSB", false);
                     if (tmpMode != "CW")
                         tmpMode = "SSB";
 
